@@ -1,9 +1,6 @@
-using cy;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
-using YPTools;
-using YP = YPTools.YP;
 
 /// <summary>
 /// Holds the general cards of the four troop types and caps how many of each are deployed.

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using YPTools;
 
 public class Jiangku_buduiItem : MonoBehaviour
 {

@@ -36,7 +36,7 @@ public class StarData : MonoBehaviour
         "ku_gongbings",
         };
         // ji is 1-based, so ji of 0 throws.
-        string jiangname = Excel.sheet0.instanse.datas[ji - 1].col_1;
+        string jiangname = Excel.sheet0.instanse.datas[ji - 1].col_1.ToString();
 
         string jiangnameid = Excel.sheet0.instanse.datas[ji - 1].col_2;
 

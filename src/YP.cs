@@ -111,6 +111,14 @@ public class YP : MonoBehaviour
         return o;
     }
     /// <summary>
+    /// Returns the last group of the first match: the capture group, or the whole match where the
+    /// pattern has none.
+    /// </summary>
+    public static string get(string text, string pattern) {
+        Match m = new Regex(pattern).Match(text);
+        return m.Groups[m.Groups.Count - 1].Value;
+    }
+    /// <summary>
     /// Replaces only the first match at or after character position startat.
     /// </summary>
     public static string set(string text,string pattern,int startat,string value) {

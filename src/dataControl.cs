@@ -144,7 +144,7 @@ public class NeizhengManage : MonoBehaviour
         List<BuduiItem> ret = new List<BuduiItem>();
         while (buduiItems.Count > 0)
         {
-            ret.Add(buduiItems.ramdonInList(true));
+            ret.Add(YP.ramdonInList(buduiItems, true));
         }
         return ret;
     }
@@ -386,6 +386,7 @@ public class NetWorkTime : MonoBehaviour {
     public UnityEvent onTimer;
     public bool debugMode;
     public double adjust_hour;
+    public string url = "http://www.hko.gov.hk/cgi-bin/gts/time5a.pr?a=1";
 
     /// <summary>
     /// 1970-01-01 is the "not yet set" marker. Any successful fetch replaces it.
@@ -436,7 +437,7 @@ public class NetWorkTime : MonoBehaviour {
     System.Collections.IEnumerator GetTime()
     {
 
-        UnityWebRequest webRequest = UnityWebRequest.Get("http://www.hko.gov.hk/cgi-bin/gts/time5a.pr?a=1");
+        UnityWebRequest webRequest = UnityWebRequest.Get(url);
 
         yield return webRequest.SendWebRequest();
         // A failed request leaves time and both events untouched.
@@ -666,7 +667,7 @@ public class SetItem : MonoBehaviour
     /// <summary>
     /// Keyed by hierarchy path, so renaming or moving the object loses its saved setting.
     /// </summary>
-    private string key => "SetItem" + this.transform.getGameObjectPath();
+    private string key => "SetItem" + YP.getGameObjectPath(this.transform);
     public bool state
     {
         get
