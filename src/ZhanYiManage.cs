@@ -115,7 +115,8 @@ public class ZhanYiManage : MonoBehaviour
         }
         for (int i = 0; i < t; i++)
         {
-            var b = difang_JD.addBudui(YP.ramdon(0, Excel.sheet0.instanse.datas.Count), Random.Range(min, max), 0, int.MaxValue);
+            var b = difang_JD.addBudui(YP.ramdon(1, Excel.sheet0.instanse.datas.Count + 1), Random.Range(min, max), 0, int.MaxValue);
+            if (b == null) continue;
             b.weapon.index = b.need_weapon.index;
             b.shield.index = b.need_shield.index;
         }
