@@ -1,9 +1,9 @@
 /*
  * One row of the welfare panel; the digit in the object's name picks which behaviour it has. Each
  * time UIControle switches to the "FuliManage" UI, Start invokes the matching fuliItem_N by name,
- * which refreshes the texts and rewires lingqu_btn. The per-row counter clickTime and the monthly
- * card start time persist under a key built from the transform path, so each row keeps its own
- * state. Rewards are added to MainUIData fields and announced through MSGManage. onAdsReWard,
+ * which refreshes the texts and rewires lingqu_btn. The per-row counter clickTime persists under a
+ * key built from the transform path, so each row keeps its own state; the monthly card start time
+ * is the player's, one for every row. Rewards are added to MainUIData fields and announced through MSGManage. onAdsReWard,
  * onloadRewardedVideo and ondaycallback are public entry points for the ad flow and the daily
  * reset.
  */
@@ -63,11 +63,11 @@ public class FuliItem : MonoBehaviour
         {
             // Defaults to 1970-01-01, so a card that was never bought gives a huge used-day count
             // and isYueKa is false.
-            return NetWorkTime.getTime(key + "YueKaTime", new DateTime(1970, 1, 1));
+            return NetWorkTime.getTime("FuliItemYueKaTime", new DateTime(1970, 1, 1));
         }
         set
         {
-            NetWorkTime.saveTime(key + "YueKaTime", value);
+            NetWorkTime.saveTime("FuliItemYueKaTime", value);
         }
     }
 
