@@ -271,6 +271,8 @@ public static class Scene
         var sound = panels["set"].AddComponent<SetItem>();
         sound.open_state = add<BtnState>(button("open_btn", panels["set"], () => sound.state = true).gameObject);
         sound.close_state = add<BtnState>(button("close_btn", panels["set"], () => sound.state = false).gameObject);
+        text(sound.open_state.close_go, "声音:开");
+        text(sound.close_state.close_go, "声音:关");
         battleControl.soundSet = sound;
 
         // debug: a button for each of TestScript's methods
