@@ -53,10 +53,10 @@ public class Excel
     }
     public class sheet0 : sheet<sheet0, sheet0_RowData> { }
 
-    /// <summary>战役: id, 名, 每部队粮食, 首领ids, 随机武将ids, 随机人数, 随机等级, 地点, 战役人数</summary>
+    /// <summary>战役: 名, 每部队粮食, 首领ids, 随机武将ids, 随机人数, 随机等级, 地点, 战役人数</summary>
     public class sheet1_RowData
     {
-        public int col_1; public string col_2; public int col_3; public string col_4; public string col_5;
+        public string col_2; public int col_3; public string col_4; public string col_5;
         public string col_6; public string col_7; public string col_9; public int col_11;
     }
     public class sheet1 : sheet<sheet1, sheet1_RowData> { }
@@ -73,14 +73,14 @@ public class Excel
     /// <summary>等级 (行号即等级): 武将经验, 建筑经验</summary>
     public class sheet4_RowData
     {
-        public int col_1; public int col_2; public int col_3;
+        public int col_2; public int col_3;
     }
     public class sheet4 : sheet<sheet4, sheet4_RowData> { }
 
     /// <summary>姓名: 姓, 名</summary>
     public class sheet5_RowData
     {
-        public int col_1; public string col_2; public string col_3;
+        public string col_2; public string col_3;
     }
     public class sheet5 : sheet<sheet5, sheet5_RowData>
     {
@@ -97,7 +97,7 @@ public class Excel
     /// <summary>福利码: 码, 金钱, 铁矿, 粮食, 白银, 元宝</summary>
     public class sheet6_RowData
     {
-        public int col_1; public string col_2; public int col_3; public int col_4; public int col_5; public int col_6; public int col_7;
+        public string col_2; public int col_3; public int col_4; public int col_5; public int col_6; public int col_7;
     }
     public class sheet6 : sheet<sheet6, sheet6_RowData>
     {
