@@ -3,9 +3,9 @@
  * time UIControle switches to the "FuliManage" UI, Start invokes the matching fuliItem_N by name,
  * which refreshes the texts and rewires lingqu_btn. The per-row counter clickTime persists under a
  * key built from the transform path, so each row keeps its own state; the monthly card start time
- * is the player's, one for every row. Rewards are added to MainUIData fields and announced through MSGManage. onAdsReWard,
- * onloadRewardedVideo and ondaycallback are public entry points for the ad flow and the daily
- * reset.
+ * is the player's, one for every row. Rewards are added to MainUIData fields and announced through
+ * MSGManage. onAdsReWard, onloadRewardedVideo and ondaycallback are public entry points for the ad
+ * flow and the daily reset.
  */
 using System;
 using UnityEngine;
