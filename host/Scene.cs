@@ -142,7 +142,6 @@ public static class Scene
             panels[names[i]] = obj(names[i], canvas, 1000 * (i + 1) % 9000);
             ui.uiItems.Add(panels[names[i]].AddComponent<UIItem>());
         }
-        ui.emptyitem = obj("empty", canvas, -1000).AddComponent<UIItem>();
 
         // The bar that is always shown.
         var mainui = add<MainUIData>(obj("mainUI", canvas));
