@@ -17,7 +17,6 @@ public static class Program
             else if (args[i] == "--seed") UnityEngine.Random.InitState(int.Parse(args[i + 1]));
             else if (args[i] == "--time") url = args[i + 1];
         }
-        Console.OutputEncoding = System.Text.Encoding.UTF8;
         PlayerPrefs.Load(prefs);
         Scene.Build(url);
         Engine.Step(0);

@@ -31,6 +31,24 @@ public class StartTests
     }
 
     [Fact]
+    public void the_start_plays_commands_from_standard_input_and_keeps_the_game_in_its_file()
+    {
+        var file = System.IO.Path.GetTempFileName();
+        System.IO.File.Delete(file);
+        Play.start();
+        Engine.Reset();
+        System.Console.SetIn(new System.IO.StringReader("wait 6\ntype playerNmae_txt 孙权\nclick OK_btn\nclick nosuchbutton\nwait 2\nquit\n"));
+        Program.Main(new[] { "--prefs", file, "--seed", "3", "--time", "http://127.0.0.1:9/" });
+        Assert.Contains("> nothing to click: click nosuchbutton", Play.log);
+        Engine.Reset();
+        System.Console.SetIn(new System.IO.StringReader("wait 6\nshow\n"));
+        Program.Main(new[] { "--prefs", file });
+        System.IO.File.Delete(file);
+        Assert.Contains("> == battle", Play.log);
+        Assert.Contains("> mainUI/playername_txt: 孙权", Play.log);
+    }
+
+    [Fact]
     public void creating_a_role_rolls_a_name_stats_and_three_generals_and_saves_them()
     {
         Play.start();
