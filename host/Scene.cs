@@ -93,6 +93,8 @@ public static class Scene
         card.starDisplay.StarLogo_10 = starLogo("StarLogo_10", card.gameObject, 5, 10);
         card.starData = add<StarData>(obj("numbers", card.gameObject));
         card.buduiItem = budui("buduiItem", card.gameObject);
+        text(card.chuzhan_btn.gameObject, "出征");
+        text(card.ciexia_btn.gameObject, "撤下");
         cardPrefab = card.gameObject;
 
         var msg = obj("msg", prefabs).AddComponent<MSGManage>();
@@ -229,6 +231,9 @@ public static class Scene
             booth.cost_txt.text = booths[i][0];
             booth.content_txt.text = booths[i][1];
             booth.chou10_btn.gameObject.SetActive(false);
+            text(booth.free_btn.gameObject, "免费招募");
+            text(booth.nofree_btn.gameObject, "白银招募");
+            text(booth.chou10_btn.gameObject, "招募十次");
             var tmps = obj("tmps", booth.gameObject);
             tmps.SetActive(false);
             for (int j = 0; j < 11; j++) booth.buduiItem_tmps.Add(budui("tmp_" + j, tmps));
