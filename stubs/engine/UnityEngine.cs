@@ -31,7 +31,7 @@ namespace UnityEngine
         /// <summary>The first object of type T on an active object, in creation order.</summary>
         public static T FindObjectOfType<T>() where T : Object
         {
-            foreach (var go in Engine.objects.ToArray())
+            foreach (var go in Engine.objects)
             {
                 if (!go || !go.activeInHierarchy) continue;
                 if (go is T g) return g;
@@ -207,7 +207,7 @@ namespace UnityEngine
         /// <summary>The first active object with that name.</summary>
         public static GameObject Find(string name)
         {
-            foreach (var go in Engine.objects.ToArray())
+            foreach (var go in Engine.objects)
                 if (go && go.activeInHierarchy && go.name == name) return go;
             return null;
         }
