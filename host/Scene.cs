@@ -365,7 +365,7 @@ public static class Scene
         return true;
     }
 
-    /// <summary>What the screen shows: the active texts of the current panel, the bar and the messages.</summary>
+    /// <summary>What the screen shows: the active texts, input fields and buttons of the current panel, the bar and the messages.</summary>
     public static List<string> show()
     {
         var lines = new List<string>();
@@ -384,8 +384,10 @@ public static class Scene
         if (!go.activeSelf) return;
         var item = go.GetComponent<UIItem>();
         if (item != null && go.transform != from && !item.isCurrent) return;
-        var t = go.GetComponent<Text>();
-        if (t != null && t.text != "") lines.Add(path(go.transform).Substring(path(from.parent).Length + 1) + ": " + t.text.Replace("\n", " / "));
+        var value = go.GetComponent<InputField>()?.text ?? go.GetComponent<Text>()?.text ?? "";
+        var b = go.GetComponent<Button>();
+        var line = path(go.transform).Substring(path(from.parent).Length + 1) + (value != "" ? ": " + value.Replace("\n", " / ") : "");
+        if (value != "" || b != null) lines.Add(b == null ? line : line + (b.interactable ? " [button]" : " [button, off]"));
         for (int i = 0; i < go.transform.childCount; i++) texts(go.transform.GetChild(i).gameObject, from, lines);
     }
 }

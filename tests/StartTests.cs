@@ -37,9 +37,10 @@ public class StartTests
         System.IO.File.Delete(file);
         Play.start();
         Engine.Reset();
-        System.Console.SetIn(new System.IO.StringReader("wait 6\ntype playerNmae_txt 孙权\nclick OK_btn\nclick nosuchbutton\nwait 2\nquit\n"));
+        System.Console.SetIn(new System.IO.StringReader("wait 6\nshow\ntype playerNmae_txt 孙权\nclick OK_btn\nclick nosuchbutton\nwait 2\nclick jiangkuManage\nshow\nquit\n"));
         Program.Main(new[] { "--prefs", file, "--seed", "3", "--time", "http://127.0.0.1:9/" });
         Assert.Contains("> nothing to click: click nosuchbutton", Play.log);
+        Assert.Matches(@"(?s)> createRole/playerNmae_txt: \S.*/Content/\d+_\S+/upgrade_btn \[button", Play.log);
         Engine.Reset();
         System.Console.SetIn(new System.IO.StringReader("wait 6\nshow\n"));
         Program.Main(new[] { "--prefs", file });
