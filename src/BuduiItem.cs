@@ -291,7 +291,7 @@ public class BuduiItem : MonoBehaviour {
     public void attacking(BuduiItem difang) {
         gongFang.state = 1;
         difang.gongFang.state = 2;
-        int jundui_shaneji = attack + (int)(attack * addtionOfAttack(difang.bingzhong)) / 100 - difang.defend;
+        int jundui_shaneji = Mathf.Max(0, attack + (int)(attack * addtionOfAttack(difang.bingzhong)) / 100 - difang.defend);
         difang.bing -= jundui_shaneji;
         exp += jundui_shaneji; 
         FindObjectOfType<TextControl>().addContent(string.Format("{0}攻击了{1}，杀敌{2}", jiangling_txt.text, difang.jiangling_txt.text, jundui_shaneji));

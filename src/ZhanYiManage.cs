@@ -128,9 +128,9 @@ public class ZhanYiManage : MonoBehaviour
     }
     public IEnumerator onwin()
     {
-        // The stage only advances when the beaten leader is the boss. After advancing, it waits
-        // one second before the next battle.
-        if (bossname_txt.text == difang_JD.zhujiang.jiangling_txt.text)
+        // The stage only advances when the beaten leader is the boss and a next stage exists. After
+        // advancing, it waits one second before the next battle.
+        if (bossname_txt.text == difang_JD.zhujiang.jiangling_txt.text && zhanyi_index + 1 < Excel.sheet1.instanse.datas.Count)
         {
             zhanyi_index++;
             textControl.addContent($"历史开始新的篇章，进入{zhanyi}");

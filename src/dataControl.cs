@@ -219,7 +219,7 @@ public class NeizhengManage : MonoBehaviour
     private int shougeliangshi(BuduiItem item)
     {
         // The division happens before the multiplication: zhengzhi 85 at level 2 gives 8 * 2 = 16.
-        var exp = item.jiangling_zhengzhi / 10 * mainui.liantie_level;
+        var exp = item.jiangling_zhengzhi / 10 * mainui.nongye_level;
         textControl.addContent(string.Format("{0}开始收割粮食，获得了{1}点粮食", item.jiangling_txt.text, exp));
 
         mainui.liangshi += exp;

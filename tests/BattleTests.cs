@@ -45,8 +45,10 @@ public class BattleTests
         mainui.zhucheng_exp = Excel.sheet4.instanse.datas[1].col_3;
         Assert.Equal((2, 0), (mainui.zhucheng_level, mainui.zhucheng_exp));
 
+        // The harvest grows with the farm's level.
+        mainui.nongye_level = 3;
         foreach (var u in units) Play.call(neizheng, "shougeliangshi", u);
-        Assert.Equal(politics * mainui.liantie_level, mainui.liangshi);
+        Assert.Equal(politics * 3, mainui.liangshi);
         foreach (var u in units) Play.call(neizheng, "wakuang", u);
         Assert.Equal(1000 - units.Count + politics, mainui.tiekuang);
 
@@ -123,6 +125,15 @@ public class BattleTests
         gongbing.attacking(qibing);
         Assert.Equal(before - damage, qibing.bing);
 
+        // A defence above the attack takes nothing and gives no exp.
+        before = gongbing.bing;
+        int exp = qibing.exp;
+        gongbing.shield.level_Qianghua = 1000;
+        qibing.attacking(gongbing);
+        Assert.Equal((before, exp), (gongbing.bing, qibing.exp));
+        Assert.Contains("杀敌0", Play.log);
+        gongbing.shield.level_Qianghua = 0;
+
         gongbing.bing = 1;
         qibing.attacking(gongbing);
         Assert.Equal(0, gongbing.bing);
@@ -180,5 +191,11 @@ public class BattleTests
         zhanyi.zhanyi_index = Excel.sheet1.instanse.datas.Count - 1;
         for (int i = 0; i < 100; i++) Play.call(zhanyi, "initDifunJundui");
         Assert.Equal(zhanyi.bossname_txt.text, difang.zhujiang.jiangling_txt.text);
+
+        // Beating the last stage's boss keeps the last stage.
+        zhanyi.StartCoroutine(zhanyi.onwin());
+        Assert.Equal(Excel.sheet1.instanse.datas.Count - 1, zhanyi.zhanyi_index);
+        Assert.Equal("五丈原之战", zhanyi.zhanyi_txt.text);
+        Assert.Empty(Engine.errors);
     }
 }
