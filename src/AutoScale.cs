@@ -19,7 +19,8 @@ public class AutoScale : MonoBehaviour {
         float xxx = transform.localScale .x;
         float yyy = transform.localScale.y;
         if (canScaleX) {
-            transform.localScale = new Vector3(swsh / gwgh, yyy, 1);
+            xxx = swsh / gwgh;
+            transform.localScale = new Vector3(xxx, yyy, 1);
         }
         if (canScaleY) {
             transform.localScale = new Vector3(xxx, swsh / gwgh, 1);

@@ -153,7 +153,7 @@ public class BattleControl : MonoBehaviour {
         BuduiItem first = null;
         foreach (int item in index2)
         {
-            BuduiItem buduiItem = difang_JD.addBudui(item, Random.Range(mintokzz, max), 0, int.MaxValue);
+            BuduiItem buduiItem = difang_JD.addBudui(item, Random.Range(mintokzz, max + 1), 0, int.MaxValue);
             if (buduiItem != null) {
                 buduiItem.weapon.index = buduiItem.need_weapon.index;
                 buduiItem.shield.index = buduiItem.need_shield.index;

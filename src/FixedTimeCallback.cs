@@ -38,17 +38,19 @@ public class FixedTimeCallback : MonoBehaviour
     {
         get
         {
-            // Compares the day of the current network time with the day saved under key at the
+            // Compares the date of the current network time with the date saved under key at the
             // previous tick.
-            return FindObjectOfType<NetWorkTime>().time.Day - NetWorkTime.getTime(key).Day == 0;
+            return FindObjectOfType<NetWorkTime>().time.Date == NetWorkTime.getTime(key).Date;
         }
     }
+
+    UnityAction ontimer;
 
     // Start is called before the first frame update
     void Start()
     {
 
-        FindObjectOfType<NetWorkTime>().onTimer.AddListener(() =>
+        FindObjectOfType<NetWorkTime>().onTimer.AddListener(ontimer = () =>
         {
             if (!isSameDay)
                 isoncallbacked = false;
@@ -68,6 +70,12 @@ public class FixedTimeCallback : MonoBehaviour
 
 
         });
+    }
+
+    void OnDestroy()
+    {
+        var networktime = FindObjectOfType<NetWorkTime>();
+        if (networktime) networktime.onTimer.RemoveListener(ontimer);
     }
 
     // Update is called once per frame

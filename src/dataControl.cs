@@ -437,7 +437,7 @@ public class NetWorkTime : MonoBehaviour {
     System.Collections.IEnumerator GetTime()
     {
 
-        UnityWebRequest webRequest = UnityWebRequest.Get(url);
+        using UnityWebRequest webRequest = UnityWebRequest.Get(url);
 
         yield return webRequest.SendWebRequest();
         // A failed request leaves time and both events untouched.

@@ -26,6 +26,7 @@ namespace UnityEngine.Events
         /// <summary>A listener wired in the scene, as the editor would store it.</summary>
         public void AddPersistentListener(UnityAction call) => persistent.Add(call);
         public void AddListener(UnityAction call) => runtime.Add(call);
+        public void RemoveListener(UnityAction call) => runtime.Remove(call);
         public void RemoveAllListeners() => runtime.Clear();
 
         public void Invoke()

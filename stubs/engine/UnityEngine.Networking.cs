@@ -5,7 +5,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine.Networking
 {
-    public class UnityWebRequest
+    public class UnityWebRequest : IDisposable
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(5) };
         string url;
@@ -37,6 +37,8 @@ namespace UnityEngine.Networking
                 }
             }) };
         }
+
+        public void Dispose() { }
     }
 
     public class UnityWebRequestAsyncOperation : AsyncOperation { }

@@ -122,6 +122,7 @@ namespace UnityEngine
             else if (obj is Component c)
             {
                 if (c is MonoBehaviour mb && c.gameObject.activeInHierarchy && mb.isEnabled) Engine.call(mb, "OnDisable");
+                if (c is MonoBehaviour behaviour && behaviour.awoken) Engine.call(behaviour, "OnDestroy");
                 c.destroyed = true;
                 c.gameObject.components.Remove(c);
                 Engine.stopRoutines(r => r.owner == c);
@@ -131,7 +132,11 @@ namespace UnityEngine
         static void markDestroyed(GameObject go)
         {
             go.destroyed = true;
-            foreach (var c in go.components) c.destroyed = true;
+            foreach (var c in go.components)
+            {
+                if (c is MonoBehaviour mb && mb.awoken) Engine.call(mb, "OnDestroy");
+                c.destroyed = true;
+            }
             Engine.stopRoutines(r => r.owner.gameObject == go);
             foreach (var child in go.transform.children) markDestroyed(child.gameObject);
         }
