@@ -7,7 +7,6 @@ public class BattleTests
 {
     static Jundui wufang => Play.one<BattleControl>().wufang_JD;
     static Jundui difang => Play.one<BattleControl>().difang_JD;
-    static int id(string name) => Excel.sheet0.instanse.datas.Find(r => r.col_2 == name).col_1;
 
     [Fact]
     public void a_domestic_task_runs_and_gives_the_player_exp()
@@ -111,8 +110,8 @@ public class BattleTests
     public void damage_follows_attack_troop_type_bonus_and_defence_and_units_fall()
     {
         Play.newGame();
-        var qibing = difang.addBudui(id("吕布"), 3, 0, int.MaxValue);
-        var gongbing = difang.addBudui(id("诸葛亮"), 3, 0, int.MaxValue);
+        var qibing = difang.addBudui(Play.id("吕布"), 3, 0, int.MaxValue);
+        var gongbing = difang.addBudui(Play.id("诸葛亮"), 3, 0, int.MaxValue);
         gongbing.shield.index = gongbing.need_shield.index;
         int before = gongbing.bing;
         int damage = qibing.attack + qibing.attack * 30 / 100 - gongbing.defend;
@@ -152,7 +151,7 @@ public class BattleTests
     {
         Play.newGame();
         var battle = Play.one<BattleControl>();
-        var enemy = difang.addBudui(id("周仓"), 2, 0, 1);
+        var enemy = difang.addBudui(Play.id("周仓"), 2, 0, 1);
         difang.zhujiang = enemy;
         Play.mainui.jinqian = 0;
         battle.battleEnd(wufang);

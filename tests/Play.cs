@@ -48,6 +48,8 @@ public static class Play
     public static string current => Scene.canvas.GetComponent<UIControle>().currentUI.name;
     public static string text(string name) => find<Text>(name).text;
     public static string log => output.ToString();
+    /// <summary>The sheet0 id of the general with that name.</summary>
+    public static int id(string name) => Excel.sheet0.instanse.datas.Find(r => r.col_2 == name).col_1;
 
     /// <summary>Calls a method of the game's code that is not public.</summary>
     public static object call(object target, string method, params object[] args) =>

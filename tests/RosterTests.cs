@@ -5,8 +5,7 @@ using Xunit;
 public class RosterTests
 {
     static JiangkuManage ku => Play.one<JiangkuManage>();
-    static Excel.sheet0_RowData row(string name) => Excel.sheet0.instanse.datas.Find(r => r.col_2 == name);
-    static string card(string name) => $"{row(name).col_1}_{name}";
+    static string card(string name) => $"{Play.id(name)}_{name}";
     static int owned() => Enumerable.Range(1, 4).Sum(t => ku.bingsof(t).Sum(c => c.starData.total));
 
     [Fact]
@@ -15,25 +14,25 @@ public class RosterTests
         Play.newGame();
         Play.click("jiangkuManage");
         Play.click("tabs/ku_daodunbings");
-        ku.addJiangku(row("周仓").col_1, 3, 5);
+        ku.addJiangku(Play.id("周仓"), 3, 5);
         Play.wait(0.1f);
-        ku.addJiangku(row("周仓").col_1, 4, 4);
+        ku.addJiangku(Play.id("周仓"), 4, 4);
         Play.wait(0.1f);
         Assert.Contains($"jiangkuManage/ku_daodunbings/Viewport/Content/{card("周仓")}/numbers/star_3_txt: 星级:3 数量:5", Scene.show());
 
         // Five of a star make one of the next, and the merge cascades in one click.
         Play.click(card("周仓") + "/upgrade_btn");
-        var zhoucang = ku.getJiangku(row("周仓").col_1);
+        var zhoucang = ku.getJiangku(Play.id("周仓"));
         Assert.Equal((0, 0, 1), (zhoucang.starData.star_3, zhoucang.starData.star_4, zhoucang.starData.star_5));
         Assert.Equal("5", zhoucang.buduiItem.star_txt.text);
         Assert.Equal("star5", zhoucang.starDisplay.StarLogo_6.logo.sprite.name);
         Assert.False(zhoucang.starDisplay.StarLogo_8.gameObject.activeSelf);
 
         // At most three of a troop type go out.
-        foreach (var name in new[] { "廖化", "于禁", "黄盖" }) ku.addJiangku(row(name).col_1, 3, 1);
+        foreach (var name in new[] { "廖化", "于禁", "黄盖" }) ku.addJiangku(Play.id(name), 3, 1);
         Play.wait(0.1f);
         foreach (var name in new[] { "周仓", "廖化", "于禁", "黄盖" })
-            if (!ku.getJiangku(row(name).col_1).ischuzhan) Play.click(card(name) + "/chuzhan_btn");
+            if (!ku.getJiangku(Play.id(name)).ischuzhan) Play.click(card(name) + "/chuzhan_btn");
         Assert.Equal(3, ku.chuzhanof(2));
         Assert.Contains("盾兵 出征部队已满", string.Join("\n", Scene.show()));
         var withdrawn = ku.bingsof(2).First(c => c.ischuzhan);
@@ -55,7 +54,7 @@ public class RosterTests
         Play.wait(6);
         Assert.Equal(total, owned());
         Assert.Equal(deployed, ku.bingsof(2).Where(c => c.ischuzhan).Select(c => c.name).ToList());
-        Assert.Equal(1, ku.getJiangku(row("周仓").col_1).starData.star_5);
+        Assert.Equal(1, ku.getJiangku(Play.id("周仓")).starData.star_5);
     }
 
     [Fact]

@@ -121,8 +121,11 @@ namespace UnityEngine
             }
             else if (obj is Component c)
             {
-                if (c is MonoBehaviour mb && c.gameObject.activeInHierarchy && mb.isEnabled) Engine.call(mb, "OnDisable");
-                if (c is MonoBehaviour behaviour && behaviour.awoken) Engine.call(behaviour, "OnDestroy");
+                if (c is MonoBehaviour mb)
+                {
+                    if (c.gameObject.activeInHierarchy && mb.isEnabled) Engine.call(mb, "OnDisable");
+                    if (mb.awoken) Engine.call(mb, "OnDestroy");
+                }
                 c.destroyed = true;
                 c.gameObject.components.Remove(c);
                 Engine.stopRoutines(r => r.owner == c);
