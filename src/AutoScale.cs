@@ -16,14 +16,14 @@ public class AutoScale : MonoBehaviour {
     // Update is called once per frame
     void Update()
     {
-        float xxx = transform.localScale .x;
-        float yyy = transform.localScale.y;
+        float x = transform.localScale .x;
+        float y = transform.localScale.y;
         if (canScaleX) {
-            xxx = swsh / gwgh;
-            transform.localScale = new Vector3(xxx, yyy, 1);
+            x = swsh / gwgh;
+            transform.localScale = new Vector3(x, y, 1);
         }
         if (canScaleY) {
-            transform.localScale = new Vector3(xxx, swsh / gwgh, 1);
+            transform.localScale = new Vector3(x, swsh / gwgh, 1);
         }
     }
     public static string red_1 = "<color=#fac8cf>";

@@ -51,7 +51,7 @@ public class BattleControl : MonoBehaviour {
     }
     private void startBattle() {
         isWar = true;
-        initDifunJundui();
+        initDifangJundui();
         if (difang_JD.zhujiang == null) {
             textControl.addContent("事件ID7，敌方随机武将ID出战");
             StartCoroutine(startgame());
@@ -138,22 +138,22 @@ public class BattleControl : MonoBehaviour {
         StartCoroutine(startgame());
     }
 
-    private void initDifunJundui() {
+    private void initDifangJundui() {
         difang_JD.clear();
         int count = Random.Range(YP.stringArrayToIntArray(zhanYiManage.zhanyi_rowdata.col_6)[0],
                                  YP.stringArrayToIntArray(zhanYiManage.zhanyi_rowdata.col_6)[1] + 1);
         List<int> liujuIndexs = YP.arrayTolist(YP.stringArrayToIntArray(zhanYiManage.zhanyi_rowdata.col_5));
-        List<int> index2 = new List<int>();
+        List<int> jianglingIndexs = new List<int>();
         for (int i = 0; i < count; i++)
         {
-            index2.Add(YP.ramdonInList(liujuIndexs, true));
+            jianglingIndexs.Add(YP.ramdonInList(liujuIndexs, true));
         }
-        int mintokzz = YP.stringArrayToIntArray(zhanYiManage.zhanyi_rowdata.col_7)[0];
+        int min = YP.stringArrayToIntArray(zhanYiManage.zhanyi_rowdata.col_7)[0];
         int max = YP.stringArrayToIntArray(zhanYiManage.zhanyi_rowdata.col_7)[1];
         BuduiItem first = null;
-        foreach (int item in index2)
+        foreach (int item in jianglingIndexs)
         {
-            BuduiItem buduiItem = difang_JD.addBudui(item, Random.Range(mintokzz, max + 1), 0, int.MaxValue);
+            BuduiItem buduiItem = difang_JD.addBudui(item, Random.Range(min, max + 1), 0, int.MaxValue);
             if (buduiItem != null) {
                 buduiItem.weapon.index = buduiItem.need_weapon.index;
                 buduiItem.shield.index = buduiItem.need_shield.index;

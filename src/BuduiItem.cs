@@ -291,7 +291,7 @@ public class BuduiItem : MonoBehaviour {
     public void attacking(BuduiItem difang) {
         gongFang.state = 1;
         difang.gongFang.state = 2;
-        int jundui_shaneji = Mathf.Max(0, attack + (int)(attack * addtionOfAttack(difang.bingzhong)) / 100 - difang.defend);
+        int jundui_shaneji = Mathf.Max(0, attack + (int)(attack * additionOfAttack(difang.bingzhong)) / 100 - difang.defend);
         difang.bing -= jundui_shaneji;
         exp += jundui_shaneji; 
         FindObjectOfType<TextControl>().addContent(string.Format("{0}攻击了{1}，杀敌{2}", jiangling_txt.text, difang.jiangling_txt.text, jundui_shaneji));
@@ -310,7 +310,7 @@ public class BuduiItem : MonoBehaviour {
         return YP.ramdonInList(list_zb, false);
     }
 
-    private float addtionOfAttack(int difangBingzhong) {
+    private float additionOfAttack(int difangBingzhong) {
         return (difangBingzhong - bingzhong) * 10;
     }
     // Start is called before the first frame update

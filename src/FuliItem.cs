@@ -40,7 +40,7 @@ public class FuliItem : MonoBehaviour
     /// The reward amount is stored only in jiangli_txt's text next to 白银; the setter rewrites that
     /// text and the getter parses it back.
     /// </summary>
-    int jianlig
+    int jiangli
     {
         get
         {
@@ -147,8 +147,8 @@ public class FuliItem : MonoBehaviour
             }
             clickTime++;
             lingqu_btn.interactable = false;
-            FindObjectOfType<MainUIData>().baiyi += jianlig;
-            FindObjectOfType<MSGManage>().show(string.Format("领取月卡福利 白银{0}", this.jianlig));
+            FindObjectOfType<MainUIData>().baiyi += jiangli;
+            FindObjectOfType<MSGManage>().show(string.Format("领取月卡福利 白银{0}", this.jiangli));
 
         });
     }
@@ -163,8 +163,8 @@ public class FuliItem : MonoBehaviour
 
 
         // Ten per completed stage plus ten: zhanyi_index 4 gives 50. The value is written into the
-        // text, which jianlig reads back on click.
-        jianlig = 10 * zhanYiManage.zhanyi_index + 10;
+        // text, which jiangli reads back on click.
+        jiangli = 10 * zhanYiManage.zhanyi_index + 10;
 
         lingqu_btn.interactable = clickTime == 0;
         lingqu_btn.onClick.RemoveAllListeners();
@@ -183,13 +183,13 @@ public class FuliItem : MonoBehaviour
             // 100.
             if (title_txt.gameObject.activeSelf)
             {
-                FindObjectOfType<MainUIData>().baiyi += jianlig * 2;
-                FindObjectOfType<MSGManage>().show(string.Format("闯关福利+{0}白银", jianlig * 2));
+                FindObjectOfType<MainUIData>().baiyi += jiangli * 2;
+                FindObjectOfType<MSGManage>().show(string.Format("闯关福利+{0}白银", jiangli * 2));
             }
             else
             {
-                FindObjectOfType<MainUIData>().baiyi += jianlig;
-                FindObjectOfType<MSGManage>().show(string.Format("闯关福利+{0}白银", jianlig));
+                FindObjectOfType<MainUIData>().baiyi += jiangli;
+                FindObjectOfType<MSGManage>().show(string.Format("闯关福利+{0}白银", jiangli));
             }
 
 
@@ -231,28 +231,28 @@ public class FuliItem : MonoBehaviour
 
             // The price is the number written before 元宝 in title_txt, so editing that label
             // changes what the draw costs.
-            var gijina = int.Parse(YP.get(title_txt.text, "(\\d+)元宝", 1));
+            var jiage = int.Parse(YP.get(title_txt.text, "(\\d+)元宝", 1));
 
 
             // The balance is checked before anything is deducted, so a refused draw costs nothing
             // and leaves the counter unchanged.
-            if (FindObjectOfType<MainUIData>().huangjin < gijina)
+            if (FindObjectOfType<MainUIData>().huangjin < jiage)
             {
-                FindObjectOfType<MSGManage>().show(string.Format("需要 元宝{0}", gijina));
+                FindObjectOfType<MSGManage>().show(string.Format("需要 元宝{0}", jiage));
                 return;
             }
-            FindObjectOfType<MainUIData>().huangjin -= gijina;
+            FindObjectOfType<MainUIData>().huangjin -= jiage;
 
             // The draw pool is the sheet0 rows with col_10 == 5; fuliItem_5 and fuliItem_6 narrow
             // it further with col_5 > 95 and col_4 > 95.
-            var jtL = Excel.sheet0.instanse.datas.FindAll(item => item.col_10 == 5);
+            var jiangs = Excel.sheet0.instanse.datas.FindAll(item => item.col_10 == 5);
 
 
             // Allows three paid draws per counter reset; the button turns off after the third one.
             clickTime++;
             lingqu_btn.interactable = clickTime < 3;
 
-            var jiang = YP.ramdonInList(jtL, false);
+            var jiang = YP.ramdonInList(jiangs, false);
 
             // The drawn entry is added to JiangkuManage first and then shown; clear() runs before
             // addDisplay so that only this draw appears, displayed through the reused
@@ -277,24 +277,24 @@ public class FuliItem : MonoBehaviour
         {
 
 
-            var gijina = int.Parse(YP.get(title_txt.text, "(\\d+)元宝", 1));
+            var jiage = int.Parse(YP.get(title_txt.text, "(\\d+)元宝", 1));
 
 
-            if (FindObjectOfType<MainUIData>().huangjin < gijina)
+            if (FindObjectOfType<MainUIData>().huangjin < jiage)
             {
-                FindObjectOfType<MSGManage>().show(string.Format("需要 元宝{0}", gijina));
+                FindObjectOfType<MSGManage>().show(string.Format("需要 元宝{0}", jiage));
                 return;
             }
-            FindObjectOfType<MainUIData>().huangjin -= gijina;
+            FindObjectOfType<MainUIData>().huangjin -= jiage;
 
             // Same as fuliItem_4, but only rows with col_5 above 95 can be drawn.
-            var jtL = Excel.sheet0.instanse.datas.FindAll(item => item.col_10 == 5 && item.col_5 > 95);
+            var jiangs = Excel.sheet0.instanse.datas.FindAll(item => item.col_10 == 5 && item.col_5 > 95);
 
 
             clickTime++;
             lingqu_btn.interactable = clickTime < 3;
 
-            var jiang = YP.ramdonInList(jtL, false);
+            var jiang = YP.ramdonInList(jiangs, false);
 
             FindObjectOfType<JiangkuManage>().addJiangku(jiang.col_1, jiang.col_10, 1);
 
@@ -315,24 +315,24 @@ public class FuliItem : MonoBehaviour
         {
 
 
-            var gijina = int.Parse(YP.get(title_txt.text, "(\\d+)元宝", 1));
+            var jiage = int.Parse(YP.get(title_txt.text, "(\\d+)元宝", 1));
 
 
-            if (FindObjectOfType<MainUIData>().huangjin < gijina)
+            if (FindObjectOfType<MainUIData>().huangjin < jiage)
             {
-                FindObjectOfType<MSGManage>().show(string.Format("需要 元宝{0}", gijina));
+                FindObjectOfType<MSGManage>().show(string.Format("需要 元宝{0}", jiage));
                 return;
             }
-            FindObjectOfType<MainUIData>().huangjin -= gijina;
+            FindObjectOfType<MainUIData>().huangjin -= jiage;
 
             // Same as fuliItem_4, but only rows with col_4 above 95 can be drawn.
-            var jtL = Excel.sheet0.instanse.datas.FindAll(item => item.col_10 == 5 && item.col_4 > 95);
+            var jiangs = Excel.sheet0.instanse.datas.FindAll(item => item.col_10 == 5 && item.col_4 > 95);
 
 
             clickTime++;
             lingqu_btn.interactable = clickTime < 3;
 
-            var jiang = YP.ramdonInList(jtL, false);
+            var jiang = YP.ramdonInList(jiangs, false);
 
             FindObjectOfType<JiangkuManage>().addJiangku(jiang.col_1, jiang.col_10, 1);
 
@@ -354,9 +354,9 @@ public class FuliItem : MonoBehaviour
 
         this.jiangli_txt.text = string.Format("剩余观看广告次数{0}/10", 10 - clickTime);
 
-        var _jianlig = YP.ramdon(1, 8);
-        FindObjectOfType<MainUIData>().baiyi += _jianlig;
-        FindObjectOfType<MSGManage>().show(string.Format("广告福利+{0}白银", _jianlig));
+        var baiyin = YP.ramdon(1, 8);
+        FindObjectOfType<MainUIData>().baiyi += baiyin;
+        FindObjectOfType<MSGManage>().show(string.Format("广告福利+{0}白银", baiyin));
 
         // The button stays off until onloadRewardedVideo re-enables it after the next ad has
         // loaded.

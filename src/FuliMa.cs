@@ -22,7 +22,7 @@ public class FuliMa : MonoBehaviour
     }
 
 
-    bool isValibMa(string flm)
+    bool isValidMa(string flm)
     {
         return Excel.sheet6.instanse.col_2s.IndexOf(flm) > -1;
 
@@ -41,7 +41,7 @@ public class FuliMa : MonoBehaviour
         liangqu_btn.onClick.AddListener(() =>
         {
 
-            if (!isValibMa(ma_input.text))
+            if (!isValidMa(ma_input.text))
             {
                 FindObjectOfType<MSGManage>().show("无效福利ID");
                 return;
@@ -64,7 +64,7 @@ public class FuliMa : MonoBehaviour
 
             // Only positive amounts are added to the message: col_3 100 with the other columns 0
             // produces a single entry.
-            System.Action<string, int> f_a = (pre, value) =>
+            System.Action<string, int> addToShowTxt = (pre, value) =>
             {
 
                 if (value > 0)
@@ -74,11 +74,11 @@ public class FuliMa : MonoBehaviour
 
             };
 
-            f_a("金钱", flm.col_3);
-            f_a("铁矿", flm.col_4);
-            f_a("粮食", flm.col_5);
-            f_a("白银", flm.col_6);
-            f_a("黄金", flm.col_7);
+            addToShowTxt("金钱", flm.col_3);
+            addToShowTxt("铁矿", flm.col_4);
+            addToShowTxt("粮食", flm.col_5);
+            addToShowTxt("白银", flm.col_6);
+            addToShowTxt("黄金", flm.col_7);
 
             FindObjectOfType<MainUIData>().jinqian += flm.col_3;
             FindObjectOfType<MainUIData>().tiekuang += flm.col_4;

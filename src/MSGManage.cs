@@ -27,17 +27,17 @@ public class MSGManage : MonoBehaviour
         {
             return;
         }
-        GameObject gameObject = Instantiate(preMSG);
+        GameObject msg = Instantiate(preMSG);
         // SetParent keeps world position by default, so the copy stays at z 1 after parenting.
-        gameObject.transform.position = new Vector3(0, 0, 1);
-        gameObject.transform.SetParent(parentTra);
-        gameObject.transform.localScale = new Vector3(1, 1, 1);
-        gameObject.GetComponent<MSGManage>().text.text = content;
+        msg.transform.position = new Vector3(0, 0, 1);
+        msg.transform.SetParent(parentTra);
+        msg.transform.localScale = new Vector3(1, 1, 1);
+        msg.GetComponent<MSGManage>().text.text = content;
         // The copy floats up one unit over 1.5 s and is destroyed when the move ends.
-        iTween.MoveTo(gameObject, iTween.Hash("y", gameObject.transform.position.y + 1, "time", 1.5f));
+        iTween.MoveTo(msg, iTween.Hash("y", msg.transform.position.y + 1, "time", 1.5f));
         // The delay runs on this manager, so disabling it before 1.5 s leaves the copy in place.
         StartCoroutine(SetTimeOut.CallWithDelay(1.5f, () => {
-            DestroyImmediate(gameObject);
+            DestroyImmediate(msg);
         }));
     }
     public void destroyGameObject(GameObject gameObject)

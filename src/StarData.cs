@@ -25,10 +25,10 @@ public class StarData : MonoBehaviour
     /// </summary>
     public static int totalByindex(int ji)
     {
-        var x = BuduiItem.bingzhongOfIndex(ji);
+        var bingzhong = BuduiItem.bingzhongOfIndex(ji);
         // The order maps bingzhongOfIndex results 1 to 4 onto the list object names. Any other
         // result throws.
-        string[] gameStrArr = new string[]
+        string[] kuNames = new string[]
         {
         "ku_qibings",
         "ku_daodunbings",
@@ -36,13 +36,13 @@ public class StarData : MonoBehaviour
         "ku_gongbings",
         };
         // ji is 1-based, so ji of 0 throws.
-        string jiangname = Excel.sheet0.instanse.datas[ji - 1].col_1.ToString();
+        string jiangid = Excel.sheet0.instanse.datas[ji - 1].col_1.ToString();
 
-        string jiangnameid = Excel.sheet0.instanse.datas[ji - 1].col_2;
+        string jiangname = Excel.sheet0.instanse.datas[ji - 1].col_2;
 
         string key = string.Format("StarDataroot/Canvas/jiangkuManage/{0}/Viewport/Content/{1}/numbers",
-            gameStrArr[x - 1],
-            string.Format("{0}_{1}", jiangname, jiangnameid));
+            kuNames[bingzhong - 1],
+            string.Format("{0}_{1}", jiangid, jiangname));
         // Star 10 is left out, the same as in total.
         return
             PlayerPrefs.GetInt(key + "star_3", 0) +

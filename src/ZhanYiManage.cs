@@ -77,7 +77,7 @@ public class ZhanYiManage : MonoBehaviour
     }
     IEnumerator zhanyiStart()
     {
-        initDifunJundui();
+        initDifangJundui();
         textControl.addContent($"{mainui.playername}讨伐{difang_JD.zhujiang.jiangling_txt.text}军队，战于{zhanyi_position}，史书记载 {zhanyi}");
         // iscanZhanYi is not consulted here.
         mainui.liangshi -= liangshiOfZhanYi;
@@ -94,13 +94,13 @@ public class ZhanYiManage : MonoBehaviour
         
         yield return null;
     }
-    void initDifunJundui() {
+    void initDifangJundui() {
         difang_JD.clear();
         var list = YP.arrayTolist(YP.stringArrayToIntArray(zhanyi_rowdata.col_4));
         // Random generals fill the army up to col_11 units. When col_4 already lists that many,
         // none are added.
-        int t = zhanyi_rowdata.col_11 - list.Count;
-        t = Mathf.Max(0,t);
+        int count = zhanyi_rowdata.col_11 - list.Count;
+        count = Mathf.Max(0,count);
         int min = 10;
         int max = 20;
         BuduiItem first = null;
@@ -113,7 +113,7 @@ public class ZhanYiManage : MonoBehaviour
             b.shield.index = b.need_shield.index;
             if (first == null) first = b;
         }
-        for (int i = 0; i < t; i++)
+        for (int i = 0; i < count; i++)
         {
             var b = difang_JD.addBudui(YP.ramdon(1, Excel.sheet0.instanse.datas.Count + 1), Random.Range(min, max), 0, int.MaxValue);
             if (b == null) continue;

@@ -54,23 +54,23 @@ public class ZhaoJianitem : MonoBehaviour
         // jili_star_4 give 4 stars, and the rest give 5. With 70 and 25, 0-69 give 3, 70-94 give 4
         // and 95-99 give 5. jili_star_5 is never read.
         int num = YP.ramdon(0, 100);
-        Excel.sheet0_RowData rowData5;
+        Excel.sheet0_RowData rowData;
         if (num < jili_star_3)
         {
-           rowData5 = ramdonJL(3);
+           rowData = ramdonJL(3);
         }
         else if (num < jili_star_4 + jili_star_3)
         {
-            rowData5 = ramdonJL(4);
+            rowData = ramdonJL(4);
         }
         else
         {
-            rowData5 = ramdonJL(5);
+            rowData = ramdonJL(5);
         }
-        FindObjectOfType<JiangkuManage>().addJiangku(rowData5.col_1, rowData5.col_10, 1);
+        FindObjectOfType<JiangkuManage>().addJiangku(rowData.col_1, rowData.col_10, 1);
         // Slot 10 shows single draws and slots 0 to 9 hold the ten-pull, so buduiItem_tmps needs
         // at least 11 entries.
-        buduiItem_tmps[10].init(rowData5.col_1, 1, 0, int.MaxValue);
+        buduiItem_tmps[10].init(rowData.col_1, 1, 0, int.MaxValue);
         choujiangPlane.addDisplay(buduiItem_tmps[10]);
     }
     public void choujiang_btn_free_handle()
@@ -108,7 +108,7 @@ public class ZhaoJianitem : MonoBehaviour
     {
         keyValues = new Dictionary<int, int>();
         bool hasStar5 = false;
-        System.Action a = () => {
+        System.Action chou = () => {
             int num = YP.ramdon(0, 100);
             int index;
             if (num < jili_star_3)
@@ -135,9 +135,9 @@ public class ZhaoJianitem : MonoBehaviour
         };
         for(int i = 0; i < 9; i++)
         {
-            a();
+            chou();
         }
-        if (hasStar5) a();
+        if (hasStar5) chou();
         else keyValues.Add(ramdonJL(5).col_1, 1);
         int buduiItem_tmps_i = 0;
         // Slots are filled in dictionary order, one per copy. _choujiang_10_handle walks keyValues

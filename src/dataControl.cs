@@ -302,7 +302,7 @@ public class NeizhengManage : MonoBehaviour
                 }
                 return 0;
             };
-            System.Func<int> func_qianghua_shielded = () =>
+            System.Func<int> func_qianghua_shield = () =>
             {
                 if (mainui.jinqian >= item.shield.costOfQianghua)
                 {
@@ -320,7 +320,7 @@ public class NeizhengManage : MonoBehaviour
             // On a tie or when the shield is ahead, only the weapon is tried.
             if (item.weapon.level_Qianghua > item.shield.level_Qianghua)
             {
-                ret = func_qianghua_shielded();
+                ret = func_qianghua_shield();
                 if (ret <= 0)
                 {
                     return func_qianghua_weapon();
@@ -419,14 +419,14 @@ public class NetWorkTime : MonoBehaviour {
     {
 
         // Captured before time is assigned, because the assignment flips isinited.
-        bool onInited = false;
+        bool isFirst = false;
         if (!this.isinited)
         {
-            onInited = true;
+            isFirst = true;
         }
         this.time = DateTime.Now;
 
-        if (onInited)
+        if (isFirst)
         {
             this.onInited.Invoke();
         }
@@ -449,10 +449,10 @@ public class NetWorkTime : MonoBehaviour {
         else
         {
 
-            bool onInited = false;
+            bool isFirst = false;
             if (!this.isinited)
             {
-                onInited = true;
+                isFirst = true;
             }
 
             string dateTime = webRequest.downloadHandler.text.Substring(2);
@@ -461,7 +461,7 @@ public class NetWorkTime : MonoBehaviour {
             // The hour offset is applied after the epoch conversion and on every fetch.
             time = time.AddHours(adjust_hour);
 
-            if (onInited)
+            if (isFirst)
             {
                 this.onInited.Invoke();
             }

@@ -188,7 +188,7 @@ public class BattleTests
 
         // The random generals that fill the army are drawn from every id, and a full troop type is passed over.
         zhanyi.zhanyi_index = Excel.sheet1.instanse.datas.Count - 1;
-        for (int i = 0; i < 100; i++) Play.call(zhanyi, "initDifunJundui");
+        for (int i = 0; i < 100; i++) Play.call(zhanyi, "initDifangJundui");
         Assert.Equal(zhanyi.bossname_txt.text, difang.zhujiang.jiangling_txt.text);
 
         // Beating the last stage's boss keeps the last stage.
