@@ -62,10 +62,10 @@ public class InitJianku : MonoBehaviour
 
 
 
-    public Jiangku_buduiItem initjiangku(int ji)
+    public Jiangku_buduiItem initjiangku(int jianglingIndex)
     {
-        // Treats ji as a 1-based row number, so ji 1 reads datas[0].
-        var item = Excel.sheet0.instanse.datas[ji - 1];
+        // Treats jianglingIndex as a 1-based row number, so jianglingIndex 1 reads datas[0].
+        var item = Excel.sheet0.instanse.datas[jianglingIndex - 1];
 
         var go = Instantiate(prebJiang);
         go.transform.position = new Vector3(0, 0, 1);

@@ -109,11 +109,11 @@ public class JiangkuManage : MonoBehaviour
     /// <summary>
     /// Returns null when the general has no card yet.
     /// </summary>
-    public Jiangku_buduiItem getJiangku(int ji)
+    public Jiangku_buduiItem getJiangku(int jianglingIndex)
     {
-        foreach(var item in bingsof(BuduiItem.bingzhongOfIndex(ji)))
+        foreach(var item in bingsof(BuduiItem.bingzhongOfIndex(jianglingIndex)))
         {
-            if (item.buduiItem.jiangling_index == ji)
+            if (item.buduiItem.jiangling_index == jianglingIndex)
             {
                 return item;
             }
@@ -134,12 +134,12 @@ public class JiangkuManage : MonoBehaviour
     /// The card is created the first time the general is collected, then the stars are added. The
     /// upgrade button is recomputed because the new stars may allow a merge.
     /// </summary>
-    public Jiangku_buduiItem addJiangku(int ji,int starLevel,int starNum)
+    public Jiangku_buduiItem addJiangku(int jianglingIndex,int starLevel,int starNum)
     {
-        var jiangku = getJiangku(ji);
+        var jiangku = getJiangku(jianglingIndex);
         if (jiangku == null)
         {
-            jiangku = initJiankuof(BuduiItem.bingzhongOfIndex(ji)).initjiangku(ji);
+            jiangku = initJiankuof(BuduiItem.bingzhongOfIndex(jianglingIndex)).initjiangku(jianglingIndex);
         }
         jiangku.starData.addStar(starLevel, starNum);
         jiangku.upgrade_btn.interactable = jiangku.starData.isCanUpgrade;

@@ -18,14 +18,14 @@ public class StarData : MonoBehaviour
     public Text star_9_txt;
     public Text star_10_txt;
     /// <summary>
-    /// Reads the star 3 to 9 counts for the general in 1-based sheet0 row ji without its StarData
-    /// instance, by rebuilding the key that instance would use. This only holds while the scene
-    /// keeps the path shape
-    /// root/Canvas/jiangkuManage/&lt;list&gt;/Viewport/Content/&lt;name&gt;_&lt;id&gt;/numbers.
+    /// Reads the star 3 to 9 counts for the general in 1-based sheet0 row jianglingIndex without
+    /// its StarData instance, by rebuilding the key that instance would use. This only holds while
+    /// the scene keeps the path shape
+    /// root/Canvas/jiangkuManage/&lt;list&gt;/Viewport/Content/&lt;id&gt;_&lt;name&gt;/numbers.
     /// </summary>
-    public static int totalByindex(int ji)
+    public static int totalByindex(int jianglingIndex)
     {
-        var bingzhong = BuduiItem.bingzhongOfIndex(ji);
+        var bingzhong = BuduiItem.bingzhongOfIndex(jianglingIndex);
         // The order maps bingzhongOfIndex results 1 to 4 onto the list object names. Any other
         // result throws.
         string[] kuNames = new string[]
@@ -35,10 +35,10 @@ public class StarData : MonoBehaviour
         "ku_qiangbings",
         "ku_gongbings",
         };
-        // ji is 1-based, so ji of 0 throws.
-        string jiangid = Excel.sheet0.instanse.datas[ji - 1].col_1.ToString();
+        // jianglingIndex is 1-based, so jianglingIndex of 0 throws.
+        string jiangid = Excel.sheet0.instanse.datas[jianglingIndex - 1].col_1.ToString();
 
-        string jiangname = Excel.sheet0.instanse.datas[ji - 1].col_2;
+        string jiangname = Excel.sheet0.instanse.datas[jianglingIndex - 1].col_2;
 
         string key = string.Format("StarDataroot/Canvas/jiangkuManage/{0}/Viewport/Content/{1}/numbers",
             kuNames[bingzhong - 1],
