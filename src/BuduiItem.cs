@@ -153,7 +153,7 @@ public class BuduiItem : MonoBehaviour {
             return PlayerPrefs.GetInt(key + "bing", bing_total);
         }
         set {
-            value = Mathf.Max(0, value); ;
+            value = Mathf.Max(0, value);
             value = Mathf.Min(value, bing_total);
             bing_txt.text = YP.set(bing_txt.text, "\\d+", 0, value.ToString());
             PlayerPrefs.SetInt(key + "bing", value);

@@ -85,11 +85,6 @@ public class CreateRoleManage : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 
-        List<Excel.sheet0_RowData> single = Excel.sheet0.instanse.datas.FindAll(
-                                                         item => YP.stringArrayToIntArray(item.col_9).Length == 1);
-
-        List<Excel.sheet0_RowData> all = Excel.sheet0.instanse.datas.FindAll(
-                                                         item => YP.stringArrayToIntArray(item.col_9).Length > 1);
         jiangling_btn.onClick.AddListener(() => {
             jiangling_1_index = ZhaoJianitem.ramdonJL(3).col_1;
             jiangling_2_index = ZhaoJianitem.ramdonJL(4).col_1;

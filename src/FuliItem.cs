@@ -117,11 +117,11 @@ public class FuliItem : MonoBehaviour
             {
                 // The digit in this object's name selects the method, for example a name
                 // containing 3 selects fuliItem_3.
-                var key = string.Format("fuliItem_{0}", YP.get(name, "\\d", 0));
+                var method = string.Format("fuliItem_{0}", YP.get(name, "\\d", 0));
 
                 // Invoke calls the method by its string name on this component, so renaming a
                 // fuliItem_N method breaks the link without any compile error.
-                Invoke(key, 0);
+                Invoke(method, 0);
             }
         });
     }

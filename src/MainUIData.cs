@@ -221,7 +221,7 @@ public class MainUIData : MonoBehaviour
         set
         {
             PlayerPrefs.SetString(key + "playername", value);
-            playername_txt.text =value.ToString();
+            playername_txt.text =value;
             zhujiang.jiangling_txt.text = value;
         }
     }

@@ -67,7 +67,7 @@ public class StarData : MonoBehaviour
             PlayerPrefs.SetInt(key + "star_3", value);
             star_3_txt.text = string.Format("星级:3 数量:{0}", value);
             // The label hides whenever the count is 0.
-            star_3_txt.gameObject.SetActive(value > 0 ? true : false);
+            star_3_txt.gameObject.SetActive(value > 0);
         }
     }
     public int star_4
@@ -81,7 +81,7 @@ public class StarData : MonoBehaviour
             value = Mathf.Max(0, value);
             PlayerPrefs.SetInt(key + "star_4", value);
             star_4_txt.text = string.Format("星级:4 数量:{0}", value);
-            star_4_txt.gameObject.SetActive(value > 0 ? true : false);
+            star_4_txt.gameObject.SetActive(value > 0);
         }
     }
     public int star_5
@@ -95,7 +95,7 @@ public class StarData : MonoBehaviour
             value = Mathf.Max(0, value);
             PlayerPrefs.SetInt(key + "star_5", value);
             star_5_txt.text = string.Format("星级:5 数量:{0}", value);
-            star_5_txt.gameObject.SetActive(value > 0 ? true : false);
+            star_5_txt.gameObject.SetActive(value > 0);
         }
     }
     public int star_6
@@ -109,7 +109,7 @@ public class StarData : MonoBehaviour
             value = Mathf.Max(0, value);
             PlayerPrefs.SetInt(key + "star_6", value);
             star_6_txt.text = string.Format("星级:6 数量:{0}", value);
-            star_6_txt.gameObject.SetActive(value > 0 ? true : false);
+            star_6_txt.gameObject.SetActive(value > 0);
         }
     }
     public int star_7
@@ -123,7 +123,7 @@ public class StarData : MonoBehaviour
             value = Mathf.Max(0, value);
             PlayerPrefs.SetInt(key + "star_7", value);
             star_7_txt.text = string.Format("星级:7 数量:{0}", value);
-            star_7_txt.gameObject.SetActive(value > 0 ? true : false);
+            star_7_txt.gameObject.SetActive(value > 0);
         }
     }
     public int star_8
@@ -137,7 +137,7 @@ public class StarData : MonoBehaviour
             value = Mathf.Max(0, value);
             PlayerPrefs.SetInt(key + "star_8", value);
             star_8_txt.text = string.Format("星级:8 数量:{0}", value);
-            star_8_txt.gameObject.SetActive(value > 0 ? true : false);
+            star_8_txt.gameObject.SetActive(value > 0);
         }
     }
     public int star_9
@@ -151,7 +151,7 @@ public class StarData : MonoBehaviour
             value = Mathf.Max(0, value);
             PlayerPrefs.SetInt(key + "star_9", value);
             star_9_txt.text = string.Format("星级:9 数量:{0}", value);
-            star_9_txt.gameObject.SetActive(value > 0 ? true : false);
+            star_9_txt.gameObject.SetActive(value > 0);
         }
     }
     public int star_10
@@ -165,7 +165,7 @@ public class StarData : MonoBehaviour
             value = Mathf.Max(0, value);
             PlayerPrefs.SetInt(key + "star_10", value);
             star_10_txt.text = string.Format("星级:10 数量:{0}", value);
-            star_10_txt.gameObject.SetActive(value > 0 ? true : false);
+            star_10_txt.gameObject.SetActive(value > 0);
         }
     }
     public bool isCanUpgrade

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using static YP;
 public class UIAnamtion : MonoBehaviour
 {
     public List<Sprite> sprites;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using System.Text.RegularExpressions;
-using static ZhaoJianitem;
 
 public class YP : MonoBehaviour
 {

@@ -146,7 +146,6 @@ public class ZhaoJianitem : MonoBehaviour
         {
             int index = item.Key;
             int count = item.Value;
-            var rowData = Excel.sheet0.instanse.datas[index - 1];
             for (int i = 0; i < count; i++)
             {
                 buduiItem_tmps[buduiItem_tmps_i].init(index, 1, 0, int.MaxValue);
