@@ -21,7 +21,7 @@ public class BattleControl : MonoBehaviour {
         timeOfRound--;
         isWar = false;
         iszhanyiWar = false;
-        if (wufang_JD.GetBuduiItems2().Count > 0) {
+        if (wufang_JD.GetActiveBuduiItems().Count > 0) {
             if (Random.Range(0f, 1f) > 0.5f) {
                 jundui_Player.init();
                 if (timeOfRound < 0) {
@@ -76,7 +76,7 @@ public class BattleControl : MonoBehaviour {
         textControl.addContent(string.Format("{0}战胜了{1}的军队，获得了{2}点经验", mainui.playername, difang_JD.zhujiang.jiangling_txt.text, difang_JD.junGong));
         mainui.level_exp += difang_JD.junGong;
         yield return new WaitForSeconds(2f);
-        foreach (BuduiItem item in difang_JD.GetBuduiItems2()) {
+        foreach (BuduiItem item in difang_JD.GetActiveBuduiItems()) {
             Excel.sheet2_RowData rowdata = item.ramdonZhuangBei();
             if (rowdata != null) {
                 int money = rowdata.col_10 * item.level;
@@ -92,8 +92,8 @@ public class BattleControl : MonoBehaviour {
 
         FindObjectOfType<TextControl>().addContent(string.Format("{0} 在招降...。", mainui.playername));
         yield return new WaitForSeconds(1);
-        BuduiItem wuItem = YP.ramdonInList(wufang_JD.GetBuduiItems2(), false);
-        BuduiItem diItem = YP.ramdonInList(difang_JD.GetBuduiItems2(), false);
+        BuduiItem wuItem = YP.ramdonInList(wufang_JD.GetActiveBuduiItems(), false);
+        BuduiItem diItem = YP.ramdonInList(difang_JD.GetActiveBuduiItems(), false);
         if (YP.isTrue(wuItem.jiazhi - diItem.jiazhi)) {
             FindObjectOfType<TextControl>().addContent(string.Format("{0} 愿助主公完成大业。", diItem.jiangling_txt.text));
             FindObjectOfType<JiangkuManage>().addJiangku(diItem.jiangling_index, diItem.star, 1);

@@ -29,7 +29,7 @@ public class Jundui : MonoBehaviour
         get
         {
             var level = 0;
-            foreach (var a in GetBuduiItems2())
+            foreach (var a in GetActiveBuduiItems())
             {
                 level += a.level;
             }
@@ -149,7 +149,7 @@ public class Jundui : MonoBehaviour
     }
 
     /// <summary>
-    /// Only alive units; GetBuduiItems2 returns every active slot, dead or alive.
+    /// Only alive units; GetActiveBuduiItems returns every active slot, dead or alive.
     /// </summary>
     public List<BuduiItem> GetBuduiItems()
     {
@@ -164,7 +164,7 @@ public class Jundui : MonoBehaviour
         return r;
     }
 
-    public List<BuduiItem> GetBuduiItems2()
+    public List<BuduiItem> GetActiveBuduiItems()
     {
         var r = new List<BuduiItem>();
         foreach (var bd in allbings)
@@ -278,7 +278,7 @@ public class Jundui : MonoBehaviour
 
     public void zhengbing()
     {
-        var allbings = GetBuduiItems2();
+        var allbings = GetActiveBuduiItems();
         foreach (var bd in allbings)
         {
             bd.bing= int.MaxValue;

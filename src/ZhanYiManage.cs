@@ -27,7 +27,7 @@ public class ZhanYiManage : MonoBehaviour
     /// Grain cost is the row's per-unit cost times the number of player units. A col_3 of 20 with 4
     /// units costs 80.
     /// </summary>
-    int liangshiOfZhanYi => zhanyi_rowdata.col_3 *wufang_JD.GetBuduiItems2().Count;
+    int liangshiOfZhanYi => zhanyi_rowdata.col_3 *wufang_JD.GetActiveBuduiItems().Count;
     public string zhanyi
     {
         set

@@ -102,7 +102,7 @@ public class BattleTests
         Play.wait(8);
         Assert.Contains("疗伤完成", Play.log);
         Assert.Matches("攻击了.*杀敌\\d+", Play.log);
-        Assert.All(wufang.GetBuduiItems2(), u => Assert.Equal(u.bing_total, u.bing));
+        Assert.All(wufang.GetActiveBuduiItems(), u => Assert.Equal(u.bing_total, u.bing));
         Assert.Empty(Engine.errors);
     }
 
@@ -161,7 +161,7 @@ public class BattleTests
         Assert.True(sold.Success);
         Assert.Equal(int.Parse(sold.Groups[1].Value), Play.mainui.jinqian);
         Assert.Matches("愿助主公完成大业|不愿归降", Play.log);
-        Assert.Empty(difang.GetBuduiItems2());
+        Assert.Empty(difang.GetActiveBuduiItems());
     }
 
     [Fact]
@@ -172,7 +172,7 @@ public class BattleTests
         var stage = zhanyi.zhanyi_rowdata;
         Assert.True(stage.col_11 > YP.stringArrayToIntArray(stage.col_4).Length);
         Play.mainui.liangshi = 100;
-        int units = wufang.GetBuduiItems2().Count;
+        int units = wufang.GetActiveBuduiItems().Count;
         Assert.True(zhanyi.iscanZhanYi);
         zhanyi.init();
         Assert.Equal(100 - stage.col_3 * units, Play.mainui.liangshi);

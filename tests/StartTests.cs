@@ -6,7 +6,7 @@ using Xunit;
 
 public class StartTests
 {
-    static string[] deployed() => Play.one<BattleControl>().wufang_JD.GetBuduiItems2().Select(b => b.jiangling_txt.text).OrderBy(n => n).ToArray();
+    static string[] deployed() => Play.one<BattleControl>().wufang_JD.GetActiveBuduiItems().Select(b => b.jiangling_txt.text).OrderBy(n => n).ToArray();
 
     [Fact]
     public void loading_leads_a_new_player_to_createRole_and_a_returning_one_to_battle()
